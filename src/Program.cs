@@ -15,12 +15,12 @@ namespace ParseXML
             {
                 // Drops the file name from the full path, so "a\b\g.gxl" gets its output in
                 // "a\b_DAT\g.dat".
-                string outFolder = file.Replace("\\" + Path.GetFileName(file), "") + "_DAT";
+                string outFolder = file.Replace(Path.DirectorySeparatorChar + Path.GetFileName(file), "") + "_DAT";
                 if (!Directory.Exists(outFolder))
                 {
                     Directory.CreateDirectory(outFolder);
                 }
-                ConvertGXLToDAT(file, outFolder + "\\" + Path.GetFileNameWithoutExtension(file) + ".dat");
+                ConvertGXLToDAT(file, outFolder + Path.DirectorySeparatorChar + Path.GetFileNameWithoutExtension(file) + ".dat");
             }
             return 0;
         }
