@@ -106,11 +106,11 @@ namespace ParseXML
         static int getVertexIndexForEdge(string vertexID, XmlNodeList vertices)
         {
             int i = 1;
-            foreach (var n in vertices)
+            foreach (XmlNode n in vertices)
             {
                 // Vertex numbers are 1-based and follow document order, matching the index written
                 // for each "V" line, so an edge's numbers line up with vertex lines.
-                if (((((XmlNode)n).Attributes["id"]).Value == vertexID))
+                if (n.Attributes["id"].Value == vertexID)
                 {
                     return i;
                 }
