@@ -13,8 +13,8 @@ namespace ParseXML
             string[] files = Directory.GetFiles(args[0], "*.gxl", SearchOption.AllDirectories);
             foreach (var file in files)
             {
-                // Drops the file name from the full path, so "a\b\g.gxl" gets its output in
-                // "a\b_DAT\g.dat".
+                // Drops the file name from the full path, so "a/b/g.gxl" gets its output in
+                // "a/b_DAT/g.dat".
                 string outFolder = file.Replace(Path.DirectorySeparatorChar + Path.GetFileName(file), "") + "_DAT";
                 if (!Directory.Exists(outFolder))
                 {
